@@ -1,0 +1,29 @@
+// The stand-in for the Unity engine (see UnityEngine.cs): its UI, scene and TextMeshPro parts.
+namespace UnityEngine.UI
+{
+    public class Image : Behaviour
+    {
+        public Sprite sprite;
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public static class SceneManager
+    {
+        // Scenes are not files here: every object goes, and the host builds the named scene.
+        public static void LoadScene(string sceneName)
+        {
+            System.Array.ForEach(Engine.objects.ToArray(), Object.Destroy);
+            Engine.buildScene(sceneName);
+        }
+    }
+}
+
+namespace TMPro
+{
+    public class TextMeshProUGUI : UnityEngine.Behaviour
+    {
+        public string text;
+    }
+}
