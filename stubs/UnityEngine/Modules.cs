@@ -1,4 +1,4 @@
-// The stand-in for the Unity engine (see UnityEngine.cs): its UI, scene and TextMeshPro parts.
+// The stand-in for the Unity engine (see UnityEngine.cs): its UI, scene and text parts.
 namespace UnityEngine.UI
 {
     public class Image : Behaviour
@@ -11,7 +11,7 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        // Scenes are not files here: every object goes, and the host builds the named scene.
+        // Scenes are not files here: the host builds them.
         public static void LoadScene(string sceneName)
         {
             System.Array.ForEach(Engine.objects.ToArray(), Object.Destroy);

@@ -1,5 +1,4 @@
-// A stand-in for the Unity engine: the members that the game's scripts and the console host call, doing
-// the engine's work plainly (one scene, frames, coroutines, gravity, box triggers, the mouse); nothing is drawn.
+// A plain stand-in for the Unity engine, not Unity: only what the game's scripts and the host call.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,19 +18,16 @@ public class Object
     public static bool operator ==(Object a, Object b) => ReferenceEquals(Live(a), Live(b));
     public static bool operator !=(Object a, Object b) => !(a == b);
 
-    public static void Destroy(Object o)
+    public static void Destroy(GameObject o)
     {
         o.dead = true;
-        if (o is GameObject g)
-        {
-            Engine.objects.Remove(g);
-            g.components.ForEach(c => c.dead = true);
-        }
+        Engine.objects.Remove(o);
+        o.components.ForEach(c => c.dead = true);
     }
 
     public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
     {
-        var copy = new GameObject(original.name + "(Clone)") { tag = original.tag, activeSelf = original.activeSelf };
+        var copy = new GameObject(original.name + "(Clone)") { activeSelf = original.activeSelf };
         copy.transform.position = position;
         foreach (var component in original.components.Skip(1))
         {
@@ -47,7 +43,7 @@ public class Object
 
 public class GameObject : Object
 {
-    public string tag = "Untagged";
+    public string tag;
     public bool activeSelf { get; internal set; } = true;
     public readonly Transform transform;
     internal readonly List<Component> components = new();
@@ -95,7 +91,7 @@ public class MonoBehaviour : Behaviour
 
     public void StartCoroutine(IEnumerator routine) => Engine.Resume(this, routine);
 
-    // Awake, Start, Update and OnTriggerEnter2D may be private: they are found by name, as Unity does.
+    // Awake, Start, Update and OnTriggerEnter2D may be private: found by name, as in Unity.
     internal void Send(string message, params object[] args)
     {
         if (!dead)
@@ -107,20 +103,12 @@ public class MonoBehaviour : Behaviour
 
 public class Camera : Behaviour
 {
-    // An orthographic camera on a screen of 800 x 600 pixels that shows 10 units of height.
-    const float Width = 800, Height = 600, PixelsPerUnit = 60;
+    // Orthographic, at the origin: the screen of 800 x 600 pixels shows 10 units of height.
 
-    public static Camera main => Engine.objects.FirstOrDefault(g => g.activeSelf && g.CompareTag("MainCamera"))?.GetComponent<Camera>();
+    public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
 
-    public Vector3 ScreenToWorldPoint(Vector3 p)
-    {
-        return new Vector3(transform.position.x + (p.x - Width / 2) / PixelsPerUnit, transform.position.y + (p.y - Height / 2) / PixelsPerUnit, 0);
-    }
-
-    public Vector3 WorldToScreenPoint(Vector3 p)
-    {
-        return new Vector3(Width / 2 + (p.x - transform.position.x) * PixelsPerUnit, Height / 2 + (p.y - transform.position.y) * PixelsPerUnit, 0);
-    }
+    public Vector3 ScreenToWorldPoint(Vector3 p) => new Vector3((p.x - 400) / 60, (p.y - 300) / 60);
+    public Vector3 WorldToScreenPoint(Vector3 p) => new Vector3(400 + p.x * 60, 300 + p.y * 60);
 }
 
 public class Collider2D : Behaviour
@@ -134,14 +122,13 @@ public class Rigidbody2D : Component
 {
     public Vector2 velocity;
     public float angularVelocity;
-    public float mass = 1;
 
-    public void AddForce(Vector2 force, ForceMode2D mode) => velocity = new Vector2(velocity.x + force.x / mass, velocity.y + force.y / mass);
+    public void AddForce(Vector2 force, ForceMode2D mode) => velocity = new Vector2(velocity.x + force.x, velocity.y + force.y);
 }
 
 public class TrailRenderer : Behaviour
 {
-    public void Clear() { } // nothing is drawn, so there is no trail to clear
+    public void Clear() { } // nothing is drawn
 }
 
 public class AudioSource : Behaviour
@@ -155,10 +142,9 @@ public class Sprite : Object
 {
 }
 
-public class WaitForSeconds
+public class WaitForSeconds(float seconds)
 {
-    internal readonly float seconds;
-    public WaitForSeconds(float seconds) => this.seconds = seconds;
+    internal readonly float seconds = seconds;
 }
 
 public struct Vector2
@@ -168,26 +154,26 @@ public struct Vector2
     public static Vector2 down => new Vector2(0, -1);
     public static Vector2 operator *(Vector2 v, float f) => new Vector2(v.x * f, v.y * f);
     public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-    public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
+    public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y);
 }
 
 public struct Vector3
 {
-    public float x, y, z;
-    public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+    public float x, y;
+    public Vector3(float x, float y) { this.x = x; this.y = y; }
 }
 
-// Turns about z alone: the game turns in 2D.
+// Turns about z alone: the game is 2D.
 public struct Quaternion
 {
-    float z;
-    public static Quaternion identity => new Quaternion();
-    public static Quaternion Euler(float x, float y, float z) => new Quaternion { z = z };
+    float radians;
+    public static Quaternion identity => default;
+    public static Quaternion Euler(float x, float y, float z) => new Quaternion { radians = z * MathF.PI / 180 };
 
     public static Vector3 operator *(Quaternion q, Vector3 v)
     {
-        float a = q.z * MathF.PI / 180;
-        return new Vector3(v.x * MathF.Cos(a) - v.y * MathF.Sin(a), v.x * MathF.Sin(a) + v.y * MathF.Cos(a), v.z);
+        float cos = MathF.Cos(q.radians), sin = MathF.Sin(q.radians);
+        return new Vector3(v.x * cos - v.y * sin, v.x * sin + v.y * cos);
     }
 }
 
@@ -208,14 +194,14 @@ public static class PlayerPrefs
 
 public static class Input
 {
-    // Set by the host: pressed and released hold for the one frame that follows.
+    // Set by the host for the one frame that follows.
     public static Vector3 mousePosition;
     public static bool pressed, released;
-    public static bool GetMouseButtonDown(int button) => button == 0 && pressed;
-    public static bool GetMouseButtonUp(int button) => button == 0 && released;
+    public static bool GetMouseButtonDown(int button) => pressed;
+    public static bool GetMouseButtonUp(int button) => released;
 }
 
-// What the engine runs and the host drives: the scene's objects and the frames.
+// The scene's objects and the frames, driven by the host.
 public static class Engine
 {
     internal static readonly List<GameObject> objects = new();
@@ -239,41 +225,36 @@ public static class Engine
         var fresh = scripts.Where(m => !m.started).ToList();
         fresh.ForEach(m => { m.started = true; m.Send("Awake"); });
         fresh.ForEach(m => m.Send("Start"));
-        foreach (var m in scripts.Where(m => m.enabled))
+        foreach (var m in scripts)
         {
             m.Send("Update");
         }
-        foreach (var r in routines.Where(r => r.due <= time && r.owner.gameObject.activeSelf).ToList())
+        foreach (var r in routines.Where(r => r.due <= time && r.owner != null).ToList())
         {
             routines.Remove(r);
-            if (r.owner != null)
-            {
-                Resume(r.owner, r.routine);
-            }
+            Resume(r.owner, r.routine);
         }
         foreach (var body in Object.FindObjectsOfType<Rigidbody2D>())
         {
             body.velocity.y -= 9.81f * dt;
             var p = body.transform.position;
-            body.transform.position = new Vector3(p.x + body.velocity.x * dt, p.y + body.velocity.y * dt, p.z);
+            body.transform.position = new Vector3(p.x + body.velocity.x * dt, p.y + body.velocity.y * dt);
         }
         var colliders = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToList();
-        var now = new HashSet<(Collider2D, Collider2D)>();
-        foreach (var a in colliders)
+        var now = colliders.SelectMany((a, i) => colliders.Skip(i + 1).Where(b => Overlap(a, b)).Select(b => (a, b))).ToHashSet();
+        foreach (var (a, b) in now.Except(touching))
         {
-            foreach (var b in colliders.SkipWhile(c => c != a).Skip(1))
-            {
-                Vector3 pa = a.transform.position, pb = b.transform.position;
-                if (Math.Abs(pa.x - pb.x) < (a.size.x + b.size.x) / 2 && Math.Abs(pa.y - pb.y) < (a.size.y + b.size.y) / 2
-                    && now.Add((a, b)) && !touching.Contains((a, b)))
-                {
-                    Trigger(a, b);
-                    Trigger(b, a);
-                }
-            }
+            Trigger(a, b);
+            Trigger(b, a);
         }
         touching = now;
         Input.pressed = Input.released = false;
+    }
+
+    static bool Overlap(Collider2D a, Collider2D b)
+    {
+        Vector3 pa = a.transform.position, pb = b.transform.position;
+        return Math.Abs(pa.x - pb.x) < (a.size.x + b.size.x) / 2 && Math.Abs(pa.y - pb.y) < (a.size.y + b.size.y) / 2;
     }
 
     static void Trigger(Collider2D self, Collider2D other)
