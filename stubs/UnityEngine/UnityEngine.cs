@@ -103,10 +103,9 @@ public class MonoBehaviour : Behaviour
 
 public class Camera : Behaviour
 {
-    // Orthographic, at the origin: the screen of 800 x 600 pixels shows 10 units of height.
-
     public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
 
+    // Orthographic, at the origin: the screen of 800 x 600 pixels shows 10 units of height.
     public Vector3 ScreenToWorldPoint(Vector3 p) => new Vector3((p.x - 400) / 60, (p.y - 300) / 60);
     public Vector3 WorldToScreenPoint(Vector3 p) => new Vector3(400 + p.x * 60, 300 + p.y * 60);
 }
