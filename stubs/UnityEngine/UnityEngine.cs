@@ -146,20 +146,18 @@ public class WaitForSeconds(float seconds)
     internal readonly float seconds = seconds;
 }
 
-public struct Vector2
+public struct Vector2(float x, float y)
 {
-    public float x, y;
-    public Vector2(float x, float y) { this.x = x; this.y = y; }
+    public float x = x, y = y;
     public static Vector2 down => new Vector2(0, -1);
     public static Vector2 operator *(Vector2 v, float f) => new Vector2(v.x * f, v.y * f);
     public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
     public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y);
 }
 
-public struct Vector3
+public struct Vector3(float x, float y)
 {
-    public float x, y;
-    public Vector3(float x, float y) { this.x = x; this.y = y; }
+    public float x = x, y = y;
 }
 
 // Turns about z alone: the game is 2D.
@@ -207,7 +205,6 @@ public static class Engine
     public static Action<string> buildScene;
     static double time;
     static readonly List<(MonoBehaviour owner, IEnumerator routine, double due)> routines = new();
-    static HashSet<(Collider2D, Collider2D)> touching = new();
 
     internal static void Resume(MonoBehaviour owner, IEnumerator routine)
     {
@@ -240,13 +237,12 @@ public static class Engine
             body.transform.position = new Vector3(p.x + body.velocity.x * dt, p.y + body.velocity.y * dt);
         }
         var colliders = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToList();
-        var now = colliders.SelectMany((a, i) => colliders.Skip(i + 1).Where(b => Overlap(a, b)).Select(b => (a, b))).ToHashSet();
-        foreach (var (a, b) in now.Except(touching))
+        var touching = colliders.SelectMany((a, i) => colliders.Skip(i + 1).Where(b => Overlap(a, b)).Select(b => (a, b))).ToList();
+        foreach (var (a, b) in touching)
         {
             Trigger(a, b);
             Trigger(b, a);
         }
-        touching = now;
         Input.pressed = Input.released = false;
     }
 
