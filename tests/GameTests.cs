@@ -65,7 +65,8 @@ public class GameTests
         Assert.StartsWith("Score: 0 | lives: 2 | music", Slice(true));
         Assert.StartsWith("Score: 0 | lives: 1 | music", Slice(true));
         Assert.StartsWith("Score: 0 | lives: 0 | LosePopup", Slice(true));
-        Assert.DoesNotContain("Clone", Do("wait 2.3"));
+        GameManager.Instance.AddScore(30);
+        Assert.DoesNotMatch("Clone|Win", Do("wait 2.3"));
         Assert.Equal("music on, playing", Do("click ChangeToStart"));
         Do("click ChangeToMainGame");
         for (int score = 5; score < 30; score += 5)
@@ -73,7 +74,8 @@ public class GameTests
             Assert.StartsWith($"Score: {score} | lives: 3 | music", Slice(false));
         }
         Assert.StartsWith("Score: 30 | lives: 3 | WinPopup", Slice(false));
-        Assert.DoesNotContain("Clone", Do("wait 2.3"));
+        GameManager.Instance.LoseLife();
+        Assert.DoesNotMatch("Clone|lives: 2", Do("wait 2.3"));
     }
 
     [Fact]

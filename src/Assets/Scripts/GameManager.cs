@@ -33,6 +33,7 @@ public class GameManager : MonoBehaviour
 
     public void AddScore(int points)
     {
+        if (score >= 30 || lives <= 0) return;
         score += points;
         UpdateUI();
         if (score >= 30)
@@ -45,6 +46,7 @@ public class GameManager : MonoBehaviour
 
     public void LoseLife()
     {
+        if (score >= 30 || lives <= 0) return;
         lives--;
         UpdateUI();
         if (lives <= 0)
