@@ -30,7 +30,7 @@ public class GameTests
     }
 
     [Fact]
-    public void MenuAndGameOpenWithMusicAndPopups() // jobs 1-7
+    public void MenuAndGameOpenWithMusicAndPopups()
     {
         PlayerPrefs.SetInt("isMusicOn", 0);
         Assert.Equal("music on, playing", Program.Open());
@@ -50,7 +50,7 @@ public class GameTests
     }
 
     [Fact]
-    public void ThrownThingsPassAReleasedBladeBombsLoseAndFruitWinsAfterHome() // jobs 8-14
+    public void ThrownThingsPassAReleasedBladeBombsLoseAndFruitWinsAfterHome()
     {
         Program.Open();
         Do("click ChangeToMainGame");
@@ -79,7 +79,7 @@ public class GameTests
     }
 
     [Fact]
-    public void ScoreBoardShowsTheWinAtThirty() // job 15
+    public void ScoreBoardShowsTheWinAtThirty()
     {
         var board = new GameObject("Board").AddComponent<ScoreManager>();
         board.scoreText = board.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
