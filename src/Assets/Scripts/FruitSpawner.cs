@@ -58,8 +58,8 @@ public class FruitSpawner : MonoBehaviour
                     Rigidbody2D rb2 = fruit2.GetComponent<Rigidbody2D>();
                     Rigidbody2D rb3 = fruit3.GetComponent<Rigidbody2D>();
 
-                    float randomAngle = 180f;
-                    Vector2 launchDirection = Quaternion.Euler(0f, 0f, randomAngle) * Vector2.down;
+                    float launchAngle = 180f;
+                    Vector2 launchDirection = Quaternion.Euler(0f, 0f, launchAngle) * Vector2.down;
 
                     rb.AddForce(launchDirection * launchForce, ForceMode2D.Impulse);
                     rb2.AddForce(launchDirection * launchForce, ForceMode2D.Impulse);
